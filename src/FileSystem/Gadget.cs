@@ -1,0 +1,95 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Text;
+using System.Windows.Forms;
+using System.IO;
+namespace FileSystem
+{
+    public class Gadget : Form
+    {
+        private System.ComponentModel.IContainer components;
+
+        #region Public Members
+        public Gadget()
+        {
+            InitializeComponent();
+        }
+
+        public bool UpdateFile(string source, string destination)
+        {
+
+            FileSystemInfo _src = new DirectoryInfo(source);
+
+            // A missing source returns false and changes nothing.
+            if (!_src.Exists)
+            {
+                return false;
+            }
+            DirectoryInfo dirInfo = _src as DirectoryInfo;
+            if (dirInfo == null)
+            {
+                return false;
+            }
+            FileSystemInfo[] files = dirInfo.GetFileSystemInfos();
+            for (int i = 0; i < files.Length; i++)
+            {
+                FileInfo file = files[i] as FileInfo;
+                if (file != null)
+                {
+                    string target = destination + @"\" + file.Name;
+                    try
+                    {
+                        // Copy with overwrite, then delete, so existing install files get
+                        // replaced; File.Move would fail when the target exists.
+                        File.Copy(file.FullName, target, true);
+                        File.Delete(file.FullName);
+                    }
+                    catch (Exception e)
+                    {
+                    }
+                }
+                else
+                {
+                    // Recurses so nested files land in the matching destination subfolder, which
+                    // must already exist because File.Copy creates no directories.
+                    UpdateFile(source + @"\" + files[i].ToString(), destination + @"\" + files[i].ToString());
+                }
+            }
+            // Removes the whole staging tree, including any file whose copy threw.
+            Directory.Delete(source, true);
+            return true;
+        }
+
+        public string GetVersion(string fileName)
+        {
+            if (System.IO.File.Exists(fileName))
+            {
+                // Encoding.Default reads with the system ANSI code page.
+                string j = System.IO.File.ReadAllText(fileName, Encoding.Default);
+                return j;
+            }
+
+            return "gadget = {state:'false', message:'file not exists'};";
+        }
+
+        #endregion
+
+        #region Hidden Members
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Text = "Gadget";
+        }
+        #endregion
+    }
+}
