@@ -53,7 +53,7 @@ namespace FileSystem
                 {
                     // Recurses so nested files land in the matching destination subfolder, which
                     // must already exist because File.Copy creates no directories.
-                    UpdateFile(source + @"\" + files[i].ToString(), destination + @"\" + files[i].ToString());
+                    UpdateFile(source + @"\" + files[i].Name, destination + @"\" + files[i].Name);
                 }
             }
             // Removes the whole staging tree, including any file whose copy threw.
