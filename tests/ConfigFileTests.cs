@@ -20,9 +20,11 @@ namespace FileSystem.Tests
         public void OpenFileReadsTheValuesOfAKeyOrCreatesTheFile()
         {
             ConfigFile config = new ConfigFile();
-            Assert.True(config.OpenFile(Ini("DisableRefresh=1", "Name=x", " DisableRefresh = 2 ")));
+            Assert.True(config.OpenFile(Ini("DisableRefreshTime=9", "DisableRefresh=1", "Name=x=y", " DisableRefresh = 2 ")));
             Assert.Equal(new[] { "1", "2" }, config.GetValue(" DisableRefresh "));
             Assert.Equal("1", config.GetFirstValue("DisableRefresh"));
+            Assert.Equal(new[] { "x=y" }, config.GetValue("Name"));
+            Assert.Equal("x=y", config.GetFirstValue("Name"));
 
             string missing = Path.Combine(Folder, "New.ini");
             Assert.True(config.OpenFile(missing));
@@ -33,7 +35,7 @@ namespace FileSystem.Tests
         [Fact]
         public void AddUpdateAndDeleteKeysAreSavedOrSavedAs()
         {
-            string file = Ini("A=1", "B=2");
+            string file = Ini("AB=0", "A=1", "BC=4", "B=2");
             string copy = Path.Combine(Folder, "Copy.ini");
             ConfigFile config = new ConfigFile();
             config.OpenFile(file);
@@ -42,8 +44,8 @@ namespace FileSystem.Tests
             Assert.True(config.DeleteKey("B", 0));
             Assert.True(config.SaveFile());
             Assert.True(config.SaveFile(copy));
-            Assert.Equal(new[] { "A=9", "C=3" }, File.ReadAllLines(file, Gbk));
-            Assert.Equal(new[] { "A=9", "C=3" }, File.ReadAllLines(copy, Gbk));
+            Assert.Equal(new[] { "AB=0", "A=9", "BC=4", "C=3" }, File.ReadAllLines(file, Gbk));
+            Assert.Equal(new[] { "AB=0", "A=9", "BC=4", "C=3" }, File.ReadAllLines(copy, Gbk));
         }
 
         [Fact]

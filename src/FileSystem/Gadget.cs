@@ -47,16 +47,22 @@ namespace FileSystem
                     }
                     catch (Exception e)
                     {
+                        // Keeps the staging tree, so the file that failed is not lost.
+                        return false;
                     }
                 }
                 else
                 {
                     // Recurses so nested files land in the matching destination subfolder, which
-                    // must already exist because File.Copy creates no directories.
-                    UpdateFile(source + @"\" + files[i].Name, destination + @"\" + files[i].Name);
+                    // is created first because File.Copy creates no directories.
+                    Directory.CreateDirectory(destination + @"\" + files[i].Name);
+                    if (!UpdateFile(source + @"\" + files[i].Name, destination + @"\" + files[i].Name))
+                    {
+                        return false;
+                    }
                 }
             }
-            // Removes the whole staging tree, including any file whose copy threw.
+            // Removes the whole staging tree once every file in it has moved.
             Directory.Delete(source, true);
             return true;
         }

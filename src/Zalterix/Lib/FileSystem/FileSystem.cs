@@ -82,13 +82,13 @@ namespace Zalterix.Lib.FileSystem
 				{
 					string str = txt.ReadLine(iCount);		// 获取行
 					str = str.Trim();					// 去掉前后的空格
-					// Matching is by prefix of the trimmed line, so a key "Port" also matches a
-					// line "PortMax=5". Every such line counts as a match.
-					if ( str != null && str.StartsWith ( (string)KeyName ) )	// 如果以指定键开头
+					// The text before the first '=' must be the key, so a key "Port" does not
+					// match a line "PortMax=5". Every such line counts as a match.
+					if ( str != null && str.Split ( '=' )[0].Trim() == KeyName )	// 如果为指定键
 					{
-						// Only the text between the first and second '=' is taken, so "a=b=c"
-						// yields "b". A line with no '=' is skipped.
-						string[] valueTmp = str.Split ( '=' );		// 按 = 分割字符为数组
+						// All the text after the first '=' is taken, so "a=b=c" yields "b=c". A
+						// line with no '=' is skipped.
+						string[] valueTmp = str.Split ( new char[] { '=' } , 2 );		// 按第一个 = 分割字符为数组
 						if ( valueTmp.Length >= 2 )					// 如果大于 2，有共有 2 个或 2 个以上
 						{
 							KeyNameList.Add( (string)valueTmp[1].Trim() );	// 添加到保存地 KeyNameList 数组
@@ -156,9 +156,9 @@ namespace Zalterix.Lib.FileSystem
 				{
 					string str = txt.ReadLine(iCount);		// 获取行
 					str = str.Trim();					// 去掉前后的空格
-					if ( str != null && str.StartsWith ( (string)KeyName ) )	// 如果以指定键开头
+					if ( str != null && str.Split ( '=' )[0].Trim() == KeyName )	// 如果为指定键
 					{
-						string[] valueTmp = str.Split ( '=' );		// 按 = 分割字符为数组
+						string[] valueTmp = str.Split ( new char[] { '=' } , 2 );		// 按第一个 = 分割字符为数组
 						if ( valueTmp.Length >= 2 )					// 如果大于 2，有共有 2 个或 2 个以上
 						{
 							return valueTmp[1].Trim();			// 处理完成，返回
@@ -196,9 +196,9 @@ namespace Zalterix.Lib.FileSystem
 				{
 					string str = txt.ReadLine(iCount);			// 读取到的字符串写入到 str
 					str = str.Trim();							// 去掉前后空格
-					// Index counts prefix matches only, not file lines. Index 1 is the second line
-					// that starts with KeyName.
-					if ( str != null && str.StartsWith ( (string)KeyName ) )	// 如果读取到的键为指定键
+					// Index counts the lines of the key only, not file lines. Index 1 is the second
+					// line whose text before the first '=' is KeyName.
+					if ( str != null && str.Split ( '=' )[0].Trim() == KeyName )	// 如果读取到的键为指定键
 					{
 						if ( iIndex == Index )					// 如果到达匹配数
 						{
@@ -235,9 +235,8 @@ namespace Zalterix.Lib.FileSystem
 					string str = txt.ReadLine(iCount);			// 读取到的字符串写入到 str
 					str = str.Trim();							// 去掉前后空格
 					// Unlike the other key methods, the key is not trimmed or checked for being
-					// blank here. A blank key matches every line, so Index then selects a plain
-					// line position.
-					if ( str != null && str.StartsWith ( KeyName ) )	// 如果读取到的键为指定键
+					// blank here. A blank key matches the lines with nothing before their '='.
+					if ( str != null && str.Split ( '=' )[0].Trim() == KeyName )	// 如果读取到的键为指定键
 					{
 						if ( iIndex == Index )					// 如果到达匹配数
 						{
@@ -369,8 +368,8 @@ namespace Zalterix.Lib.FileSystem
 			get { return filename; }
 			set									// 设置文件名
 			{
-				if ( ready )				// 如果当前文件已被打开
-					Close(true);			// 关闭当前文件，并且保存当前文件
+				if ( ready && !Close(true) )	// 如果当前文件已被打开，关闭当前文件，并且保存当前文件
+					return;				// 保存失败，保留当前文件及其缓冲区
 				filename = value;			// 把并且给定文件名给文件名变量 filename
 				changed = false;			// 设置文件没有被改变
 				getfileinfo();				// 更新获得文件信息
@@ -531,9 +530,9 @@ namespace Zalterix.Lib.FileSystem
 			{
 				if ( ready == true )			// 如果文件已经打开
 				{
-					if ( save == true )		// 如果需要保存
+					if ( save == true && !SaveFile() )		// 如果需要保存，保存文件
 					{
-						SaveFile();				// 保存文件
+						return false;				// 保存失败，保留缓冲区，返回 false
 					}
 					ready = false;					// 准备标志
 					// Clearing exists and filename means FileName must be set again before Open.
