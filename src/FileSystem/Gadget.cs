@@ -19,15 +19,10 @@ namespace FileSystem
         public bool UpdateFile(string source, string destination)
         {
 
-            FileSystemInfo _src = new DirectoryInfo(source);
+            DirectoryInfo dirInfo = new DirectoryInfo(source);
 
             // A missing source returns false and changes nothing.
-            if (!_src.Exists)
-            {
-                return false;
-            }
-            DirectoryInfo dirInfo = _src as DirectoryInfo;
-            if (dirInfo == null)
+            if (!dirInfo.Exists)
             {
                 return false;
             }
@@ -45,7 +40,7 @@ namespace FileSystem
                         File.Copy(file.FullName, target, true);
                         File.Delete(file.FullName);
                     }
-                    catch (Exception e)
+                    catch (Exception)
                     {
                         // Keeps the staging tree, so the file that failed is not lost.
                         return false;
@@ -72,8 +67,7 @@ namespace FileSystem
             if (System.IO.File.Exists(fileName))
             {
                 // Encoding.Default reads with the system ANSI code page.
-                string j = System.IO.File.ReadAllText(fileName, Encoding.Default);
-                return j;
+                return System.IO.File.ReadAllText(fileName, Encoding.Default);
             }
 
             return "gadget = {state:'false', message:'file not exists'};";
