@@ -91,7 +91,7 @@ namespace Zalterix.Lib.FileSystem
 						string[] valueTmp = str.Split ( new char[] { '=' } , 2 );		// 按第一个 = 分割字符为数组
 						if ( valueTmp.Length >= 2 )					// 如果大于 2，有共有 2 个或 2 个以上
 						{
-							KeyNameList.Add( (string)valueTmp[1].Trim() );	// 添加到保存地 KeyNameList 数组
+							KeyNameList.Add( valueTmp[1].Trim() );	// 添加到保存地 KeyNameList 数组
 						}
 					}
 				}
@@ -633,7 +633,7 @@ namespace Zalterix.Lib.FileSystem
 			try
 			{
 				// Ids are 1-based, as in ReadLine.
-				if ( ready && id > 0 & id <= list.Count)				// 如果已经初始化并且查找行不为 0 且行数小于等于文件行数
+				if ( ready && id > 0 && id <= list.Count)				// 如果已经初始化并且查找行不为 0 且行数小于等于文件行数
 				{
 					list.RemoveAt( id - 1 );		// 删除该行
 					changed = true;					// 修改文件标志
